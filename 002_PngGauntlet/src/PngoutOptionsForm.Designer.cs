@@ -1,0 +1,519 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+
+namespace PngGauntlet {
+	class PngoutOptionsForm : Form {
+		private System.ComponentModel.IContainer components = null;
+		protected override void Dispose(bool disposing) {
+			if (disposing && (components != null)) {
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		#region Windows Form Designer generated code
+
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent() {
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager( typeof( PngoutOptionsForm ) );
+			this.keepTimes = new System.Windows.Forms.CheckBox();
+			this.chunks = new System.Windows.Forms.TextBox();
+			this.saveParams = new System.Windows.Forms.CheckBox();
+			this.keepAllChunks = new System.Windows.Forms.CheckBox();
+			this.keepPalette = new System.Windows.Forms.CheckBox();
+			this.blockSplitType = new System.Windows.Forms.ComboBox();
+			this.randomizeHuffman = new System.Windows.Forms.CheckBox();
+			this.buggyDecoderMode = new System.Windows.Forms.ComboBox();
+			this.blockSplit = new System.Windows.Forms.TextBox();
+			this.bitDepthCombo = new System.Windows.Forms.ComboBox();
+			this.outputFilterChoose = new System.Windows.Forms.ComboBox();
+			this.colorTypeChoose = new System.Windows.Forms.ComboBox();
+			this.pngoutHelpLink = new System.Windows.Forms.LinkLabel();
+			this.closeButton = new System.Windows.Forms.Button();
+			System.Windows.Forms.GroupBox groupBox2 = new System.Windows.Forms.GroupBox();
+			System.Windows.Forms.Label label5 = new System.Windows.Forms.Label();
+			System.Windows.Forms.Label label4 = new System.Windows.Forms.Label();
+			System.Windows.Forms.Label label3 = new System.Windows.Forms.Label();
+			System.Windows.Forms.Label label2 = new System.Windows.Forms.Label();
+			System.Windows.Forms.Label label1 = new System.Windows.Forms.Label();
+			System.Windows.Forms.Label label7 = new System.Windows.Forms.Label();
+			System.Windows.Forms.Label label6 = new System.Windows.Forms.Label();
+			System.Windows.Forms.GroupBox groupBox1 = new System.Windows.Forms.GroupBox();
+			groupBox2.SuspendLayout();
+			groupBox1.SuspendLayout();
+			this.SuspendLayout();
+			// 
+			// groupBox2
+			// 
+			groupBox2.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+						| System.Windows.Forms.AnchorStyles.Left)
+						| System.Windows.Forms.AnchorStyles.Right)));
+			groupBox2.Controls.Add( this.keepTimes );
+			groupBox2.Controls.Add( this.chunks );
+			groupBox2.Controls.Add( this.saveParams );
+			groupBox2.Controls.Add( this.keepAllChunks );
+			groupBox2.Controls.Add( this.keepPalette );
+			groupBox2.Controls.Add( this.blockSplitType );
+			groupBox2.Controls.Add( this.randomizeHuffman );
+			groupBox2.Controls.Add( label5 );
+			groupBox2.Controls.Add( this.buggyDecoderMode );
+			groupBox2.Controls.Add( label4 );
+			groupBox2.Controls.Add( this.blockSplit );
+			groupBox2.Controls.Add( label3 );
+			groupBox2.Location = new System.Drawing.Point( 13, 184 );
+			groupBox2.Name = "groupBox2";
+			groupBox2.Size = new System.Drawing.Size( 254, 236 );
+			groupBox2.TabIndex = 7;
+			groupBox2.TabStop = false;
+			groupBox2.Text = "Advanced Options";
+			// 
+			// keepTimes
+			// 
+			this.keepTimes.AutoSize = true;
+			this.keepTimes.Location = new System.Drawing.Point( 6, 214 );
+			this.keepTimes.Name = "keepTimes";
+			this.keepTimes.Size = new System.Drawing.Size( 177, 17 );
+			this.keepTimes.TabIndex = 15;
+			this.keepTimes.Text = "Keep files\' original date and time";
+			this.keepTimes.UseVisualStyleBackColor = true;
+			// 
+			// chunks
+			// 
+			this.chunks.Location = new System.Drawing.Point( 6, 119 );
+			this.chunks.Name = "chunks";
+			this.chunks.Size = new System.Drawing.Size( 118, 20 );
+			this.chunks.TabIndex = 14;
+			// 
+			// saveParams
+			// 
+			this.saveParams.AutoSize = true;
+			this.saveParams.Location = new System.Drawing.Point( 6, 144 );
+			this.saveParams.Name = "saveParams";
+			this.saveParams.Size = new System.Drawing.Size( 213, 17 );
+			this.saveParams.TabIndex = 13;
+			this.saveParams.Text = "Save PNGOUT parameters in image file";
+			this.saveParams.UseVisualStyleBackColor = true;
+			// 
+			// keepAllChunks
+			// 
+			this.keepAllChunks.AutoSize = true;
+			this.keepAllChunks.Location = new System.Drawing.Point( 130, 122 );
+			this.keepAllChunks.Name = "keepAllChunks";
+			this.keepAllChunks.Size = new System.Drawing.Size( 102, 17 );
+			this.keepAllChunks.TabIndex = 12;
+			this.keepAllChunks.Text = "Keep all chunks";
+			this.keepAllChunks.UseVisualStyleBackColor = true;
+			this.keepAllChunks.CheckedChanged += new System.EventHandler( this.keepAllChunks_CheckedChanged );
+			// 
+			// keepPalette
+			// 
+			this.keepPalette.AutoSize = true;
+			this.keepPalette.Location = new System.Drawing.Point( 6, 167 );
+			this.keepPalette.Name = "keepPalette";
+			this.keepPalette.Size = new System.Drawing.Size( 142, 17 );
+			this.keepPalette.TabIndex = 11;
+			this.keepPalette.Text = "Keep palette order intact";
+			this.keepPalette.UseVisualStyleBackColor = true;
+			// 
+			// blockSplitType
+			// 
+			this.blockSplitType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.blockSplitType.FormattingEnabled = true;
+			this.blockSplitType.Items.AddRange( new object[] {
+            "Automatic",
+            "Threshold",
+            "Exact"} );
+			this.blockSplitType.Location = new System.Drawing.Point( 70, 35 );
+			this.blockSplitType.Name = "blockSplitType";
+			this.blockSplitType.Size = new System.Drawing.Size( 95, 21 );
+			this.blockSplitType.TabIndex = 10;
+			this.blockSplitType.SelectedIndexChanged += new System.EventHandler( this.blockSplitType_SelectedIndexChanged );
+			// 
+			// randomizeHuffman
+			// 
+			this.randomizeHuffman.AutoSize = true;
+			this.randomizeHuffman.Location = new System.Drawing.Point( 6, 190 );
+			this.randomizeHuffman.Name = "randomizeHuffman";
+			this.randomizeHuffman.Size = new System.Drawing.Size( 184, 17 );
+			this.randomizeHuffman.TabIndex = 9;
+			this.randomizeHuffman.Text = "Randomize Initial Huffman Tables";
+			this.randomizeHuffman.UseVisualStyleBackColor = true;
+			// 
+			// label5
+			// 
+			label5.AutoSize = true;
+			label5.Location = new System.Drawing.Point( 7, 103 );
+			label5.Name = "label3";
+			label5.Size = new System.Drawing.Size( 176, 13 );
+			label5.TabIndex = 4;
+			label5.Text = "Chunks to Keep (comma separated)";
+			// 
+			// buggyDecoderMode
+			// 
+			this.buggyDecoderMode.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.buggyDecoderMode.FormattingEnabled = true;
+			this.buggyDecoderMode.Items.AddRange( new object[] {
+            "Default",
+            "Zlib 1.2.1",
+            "Buggy Mobile Phones"} );
+			this.buggyDecoderMode.Location = new System.Drawing.Point( 6, 75 );
+			this.buggyDecoderMode.Name = "buggyDecoderMode";
+			this.buggyDecoderMode.Size = new System.Drawing.Size( 142, 21 );
+			this.buggyDecoderMode.TabIndex = 3;
+			this.buggyDecoderMode.SelectedIndexChanged += new System.EventHandler( this.buggyDecoderMode_SelectedIndexChanged );
+			// 
+			// label4
+			// 
+			label4.AutoSize = true;
+			label4.Location = new System.Drawing.Point( 6, 59 );
+			label4.Name = "label2";
+			label4.Size = new System.Drawing.Size( 111, 13 );
+			label4.TabIndex = 2;
+			label4.Text = "Buggy Decoder Mode";
+			// 
+			// blockSplit
+			// 
+			this.blockSplit.Location = new System.Drawing.Point( 6, 36 );
+			this.blockSplit.Name = "blockSplit";
+			this.blockSplit.Size = new System.Drawing.Size( 58, 20 );
+			this.blockSplit.TabIndex = 1;
+			this.blockSplit.TextChanged += new System.EventHandler( this.blockSplit_TextChanged );
+			// 
+			// label3
+			// 
+			label3.AutoSize = true;
+			label3.Location = new System.Drawing.Point( 7, 20 );
+			label3.Name = "label1";
+			label3.Size = new System.Drawing.Size( 57, 13 );
+			label3.TabIndex = 0;
+			label3.Text = "Block Split";
+			// 
+			// label6
+			// 
+			label6.AutoSize = true;
+			label6.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			label6.Location = new System.Drawing.Point( 6, 16 );
+			label6.Name = "bitdepthLabel";
+			label6.Size = new System.Drawing.Size( 54, 13 );
+			label6.TabIndex = 5;
+			label6.Text = "Bit Depth:";
+			// 
+			// label7
+			// 
+			label7.AutoSize = true;
+			label7.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			label7.Location = new System.Drawing.Point( 6, 102 );
+			label7.Name = "outputFilterLabel";
+			label7.Size = new System.Drawing.Size( 59, 13 );
+			label7.TabIndex = 3;
+			label7.Text = "Filter Type:";
+			// 
+			// label1
+			// 
+			label1.AutoSize = true;
+			label1.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			label1.Location = new System.Drawing.Point( 6, 59 );
+			label1.Name = "colorTypeLabel";
+			label1.Size = new System.Drawing.Size( 61, 13 );
+			label1.TabIndex = 1;
+			label1.Text = "Color Type:";
+			// 
+			// groupBox1
+			// 
+			groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+						| System.Windows.Forms.AnchorStyles.Right)));
+			groupBox1.Controls.Add( this.bitDepthCombo );
+			groupBox1.Controls.Add( this.outputFilterChoose );
+			groupBox1.Controls.Add( label7 );
+			groupBox1.Controls.Add( label1 );
+			groupBox1.Controls.Add( label6 );
+			groupBox1.Controls.Add( this.colorTypeChoose );
+			groupBox1.Location = new System.Drawing.Point( 13, 33 );
+			groupBox1.Name = "groupBox1";
+			groupBox1.Size = new System.Drawing.Size( 254, 145 );
+			groupBox1.TabIndex = 6;
+			groupBox1.TabStop = false;
+			groupBox1.Text = "Standard Options";
+			// 
+			// bitDepthCombo
+			// 
+			this.bitDepthCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.bitDepthCombo.Items.AddRange( new object[] {
+            "Minimize",
+            "1 Bit",
+            "2 Bits",
+            "4 Bits",
+            "8 Bits"} );
+			this.bitDepthCombo.Location = new System.Drawing.Point( 6, 35 );
+			this.bitDepthCombo.Name = "bitDepthCombo";
+			this.bitDepthCombo.Size = new System.Drawing.Size( 121, 21 );
+			this.bitDepthCombo.TabIndex = 4;
+			this.bitDepthCombo.SelectedIndexChanged += new System.EventHandler( this.bitDepthCombo_SelectedIndexChanged );
+			// 
+			// outputFilterChoose
+			// 
+			this.outputFilterChoose.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.outputFilterChoose.Items.AddRange( new object[] {
+            "Default (Best)",
+            "None",
+            "Δx",
+            "Δy",
+            "Δx & Δy",
+            "Paeth",
+            "Mixed"} );
+			this.outputFilterChoose.Location = new System.Drawing.Point( 6, 118 );
+			this.outputFilterChoose.Name = "outputFilterChoose";
+			this.outputFilterChoose.Size = new System.Drawing.Size( 121, 21 );
+			this.outputFilterChoose.TabIndex = 2;
+			this.outputFilterChoose.SelectedIndexChanged += new System.EventHandler( this.outputFilterChoose_SelectedIndexChanged );
+			// 
+			// colorTypeChoose
+			// 
+			this.colorTypeChoose.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.colorTypeChoose.Items.AddRange( new object[] {
+            "Default (Best)",
+            "Grayscale",
+            "Gray+Alpha",
+            "Paletted",
+            "RGB",
+            "RGB+Alpha"} );
+			this.colorTypeChoose.Location = new System.Drawing.Point( 6, 78 );
+			this.colorTypeChoose.Name = "colorTypeChoose";
+			this.colorTypeChoose.Size = new System.Drawing.Size( 121, 21 );
+			this.colorTypeChoose.TabIndex = 0;
+			this.colorTypeChoose.SelectedIndexChanged += new System.EventHandler( this.colorTypeChoose_SelectedIndexChanged );
+			// 
+			// pngoutHelpLink
+			// 
+			this.pngoutHelpLink.AutoSize = true;
+			this.pngoutHelpLink.Location = new System.Drawing.Point( 12, 13 );
+			this.pngoutHelpLink.Name = "pngoutHelpLink";
+			this.pngoutHelpLink.Size = new System.Drawing.Size( 149, 13 );
+			this.pngoutHelpLink.TabIndex = 8;
+			this.pngoutHelpLink.TabStop = true;
+			this.pngoutHelpLink.Text = "Read about PNGOUT options";
+			this.pngoutHelpLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler( this.linkLabel1_LinkClicked );
+			// 
+			// closeButton
+			// 
+			this.closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.closeButton.AutoSize = true;
+			this.closeButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.closeButton.Location = new System.Drawing.Point( 192, 426 );
+			this.closeButton.Name = "closeButton";
+			this.closeButton.Size = new System.Drawing.Size( 75, 23 );
+			this.closeButton.TabIndex = 9;
+			this.closeButton.Text = "Close";
+			this.closeButton.UseVisualStyleBackColor = true;
+			this.closeButton.Click += new System.EventHandler( this.closeButton_Click );
+			// 
+			// PngoutOptionsForm
+			// 
+			this.AutoScaleDimensions = new System.Drawing.SizeF( 6F, 13F );
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.ClientSize = new System.Drawing.Size( 279, 461 );
+			this.Controls.Add( this.closeButton );
+			this.Controls.Add( this.pngoutHelpLink );
+			this.Controls.Add( groupBox2 );
+			this.Controls.Add( groupBox1 );
+			this.Icon = ((System.Drawing.Icon)( resources.GetObject( "$this.Icon" ) ));
+			this.Name = "PngoutOptionsForm";
+			this.Text = "PNGOUT Options";
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler( this.PngoutOptionsForm_FormClosing );
+			groupBox2.ResumeLayout( false );
+			groupBox2.PerformLayout();
+			groupBox1.ResumeLayout( false );
+			groupBox1.PerformLayout();
+			this.ResumeLayout( false );
+			this.PerformLayout();
+
+		}
+
+		#endregion
+
+		private ComboBox bitDepthCombo;
+		private ComboBox colorTypeChoose;
+		private ComboBox outputFilterChoose;
+		private LinkLabel pngoutHelpLink;
+		private TextBox blockSplit;
+		private ComboBox buggyDecoderMode;
+		private CheckBox randomizeHuffman;
+		private ComboBox blockSplitType;
+		private TextBox chunks;
+		private CheckBox saveParams;
+		private CheckBox keepAllChunks;
+		private CheckBox keepPalette;
+		private Button closeButton;
+		private PngOutRunner pngoutRunner;
+		private CheckBox keepTimes;
+
+		public PngoutOptionsForm(PngOutRunner pngoutRunner) {
+			InitializeComponent();
+			foreach(Control c in this.Controls) {
+				MainForm.fixFonts(c);
+			}
+			this.pngoutRunner = pngoutRunner;
+
+			saveParams.DataBindings.Add( "Checked", pngoutRunner, "KeepParams" );
+			keepPalette.DataBindings.Add( "Checked", pngoutRunner, "KeepPaletteOrder" );
+			randomizeHuffman.DataBindings.Add( "Checked", pngoutRunner, "RandomizeInitialTables" );
+			keepAllChunks.DataBindings.Add( "Checked", pngoutRunner, "KeepAllChunks" );
+			keepTimes.DataBindings.Add( "Checked", pngoutRunner, "KeepTimes" );
+			chunks.DataBindings.Add( "Text", pngoutRunner, "ChunksToKeep" );
+
+			switch(pngoutRunner.BitDepth) {
+				case 0:
+					bitDepthCombo.SelectedIndex = 0;
+					break;
+				case 1:
+					bitDepthCombo.SelectedIndex = 1;
+					break;
+				case 2:
+					bitDepthCombo.SelectedIndex = 2;
+					break;
+				case 4:
+					bitDepthCombo.SelectedIndex = 3;
+					break;
+				case 8:
+					bitDepthCombo.SelectedIndex = 4;
+					break;
+			}
+
+			switch(pngoutRunner.ColorType) {
+				case null:
+					colorTypeChoose.SelectedIndex = 0;
+					break;
+				case PngOutRunner.ColorTypes.Gray:
+					colorTypeChoose.SelectedIndex = 1;
+					break;
+				case PngOutRunner.ColorTypes.GrayAlpha:
+					colorTypeChoose.SelectedIndex = 2;
+					break;
+				case PngOutRunner.ColorTypes.Paletted:
+					colorTypeChoose.SelectedIndex = 3;
+					break;
+				case PngOutRunner.ColorTypes.RGB:
+					colorTypeChoose.SelectedIndex = 4;
+					break;
+				case PngOutRunner.ColorTypes.RGBAlpha:
+					colorTypeChoose.SelectedIndex = 5;
+					break;
+			}
+
+			outputFilterChoose.SelectedIndex = (pngoutRunner.FilterType == null) ? 0 : ((int)pngoutRunner.FilterType + 1);
+
+			if(pngoutRunner.BlockSplitThreshold != null) {
+				blockSplit.Text = pngoutRunner.BlockSplitThreshold.ToString();
+				blockSplitType.SelectedIndex = 1;
+			} else if(pngoutRunner.HuffmanBlocksNum != null) {
+				blockSplit.Text = pngoutRunner.HuffmanBlocksNum.ToString();
+				blockSplitType.SelectedIndex = 2;
+			} else {
+				blockSplitType.SelectedIndex = 0;
+				blockSplit.Text = "256";
+			}
+
+			buggyDecoderMode.SelectedIndex = (int)pngoutRunner.BuggyDecoderMode;
+		}
+
+		private void PngoutOptionsForm_FormClosing(object sender, FormClosingEventArgs e) {
+			Hide();
+			e.Cancel = true;
+		}
+
+		private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
+			Brilania.Forms.BrowserHelper.LaunchUrl( "http://www.advsys.net/ken/util/pngout.htm" );
+		}
+
+		private void closeButton_Click(object sender, EventArgs e) {
+			Hide();
+		}
+
+		private void blockSplitType_SelectedIndexChanged(object sender, EventArgs e) {
+			switch(blockSplitType.SelectedIndex) {
+				case 0:
+					pngoutRunner.BlockSplitThreshold = null;
+					pngoutRunner.HuffmanBlocksNum = null;
+					break;
+				case 1:
+					pngoutRunner.BlockSplitThreshold = uint.Parse( blockSplit.Text );
+					pngoutRunner.HuffmanBlocksNum = null;
+					break;
+				case 2:
+					pngoutRunner.BlockSplitThreshold = null;
+					pngoutRunner.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
+					break;
+			}
+			blockSplit.Enabled = blockSplitType.SelectedIndex > 0;
+		}
+
+		private void keepAllChunks_CheckedChanged(object sender, EventArgs e) {
+			chunks.Enabled = !keepAllChunks.Checked;
+		}
+
+		private void bitDepthCombo_SelectedIndexChanged(object sender, EventArgs e) {
+			if(bitDepthCombo.SelectedIndex == 0) {
+				pngoutRunner.BitDepth = 0;
+				return;
+			}
+			pngoutRunner.BitDepth = 1 << (bitDepthCombo.SelectedIndex - 1);
+		}
+
+		private void colorTypeChoose_SelectedIndexChanged(object sender, EventArgs e) {
+			switch(colorTypeChoose.SelectedIndex) {
+				case 0:
+					pngoutRunner.ColorType = null;
+					break;
+				case 1:
+					pngoutRunner.ColorType = PngOutRunner.ColorTypes.Gray;
+					break;
+				case 2:
+					pngoutRunner.ColorType = PngOutRunner.ColorTypes.GrayAlpha;
+					break;
+				case 3:
+					pngoutRunner.ColorType = PngOutRunner.ColorTypes.Paletted;
+					break;
+				case 4:
+					pngoutRunner.ColorType = PngOutRunner.ColorTypes.RGB;
+					break;
+				case 5:
+					pngoutRunner.ColorType = PngOutRunner.ColorTypes.RGBAlpha;
+					break;
+			}
+		}
+
+		private void outputFilterChoose_SelectedIndexChanged(object sender, EventArgs e) {
+			pngoutRunner.FilterType = (outputFilterChoose.SelectedIndex == 0) ? null : (PngOutRunner.FilterTypes?)(outputFilterChoose.SelectedIndex - 1);
+		}
+
+		private void blockSplit_TextChanged(object sender, EventArgs e) {
+			// this assumes the event will only be enabled during states where it is valid to bind to this control
+			try {
+				switch(blockSplitType.SelectedIndex) {
+					case 1:
+						pngoutRunner.BlockSplitThreshold = uint.Parse( blockSplit.Text );
+						break;
+					case 2:
+						pngoutRunner.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
+						break;
+				}
+			} catch(FormatException) {
+				MessageBox.Show( this, "You must enter a number.", "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Error );
+			} catch(OverflowException) {
+				MessageBox.Show( this, "You must enter a number.", "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Error );
+			}
+		}
+
+		private void buggyDecoderMode_SelectedIndexChanged(object sender, EventArgs e) {
+			pngoutRunner.BuggyDecoderMode = (PngOutRunner.BuggyDecoderModes)buggyDecoderMode.SelectedIndex;
+		}
+
+
+	}
+}
