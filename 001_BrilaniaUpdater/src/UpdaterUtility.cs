@@ -45,7 +45,7 @@ namespace Brilania.Updater
 			}
 			us = new UpdateService();
             us.AllowAutoRedirect = true;
-            us.Url = "http://update-mirror.example/UpdaterService.asmx";
+            us.Url = Environment.GetEnvironmentVariable("BRILANIA_UPDATE_URL") ?? "http://update-mirror.example/UpdaterService.asmx";
 			if(showProgress)
 			{
 				progressForm = new UpdateProgressForm();
