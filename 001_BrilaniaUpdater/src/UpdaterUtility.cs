@@ -72,9 +72,13 @@ namespace Brilania.Updater
 				Trace.WriteLine(e.ToString());
 				info = null;
 			}
+			UpdateProgressForm progress = progressForm;
 			if(showProgress)
 			{
-				progressForm.Invoke(new ThreadStart(progressForm.Close));
+				// A cancelled check was aborted and cleaned up when its progress form closed.
+				if(progress == null || progress.Cancelled)
+					return;
+				progress.Invoke(new ThreadStart(progress.Close));
 				if(info == null)
 				{
 					MessageBox.Show("没有可用的更新。", productName + " Updates", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -402,12 +402,12 @@ namespace PngGauntlet {
 			// outputDir
 			// 
 			this.outputDir.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-			this.outputDir.DataBindings.Add(new Binding("Text", Settings.Default, "OutputDir", true, DataSourceUpdateMode.OnPropertyChanged));
+			this.outputDir.DataBindings.Add(new Binding("Text", Properties.Settings.Default, "OutputDir", true, DataSourceUpdateMode.OnPropertyChanged));
 			this.outputDir.Location = new Point(0, 23);
 			this.outputDir.Name = "outputDir";
 			this.outputDir.Size = new Size(717, 21);
 			this.outputDir.TabIndex = 2;
-			this.outputDir.Text = Settings.Default.OutputDir;
+			this.outputDir.Text = Properties.Settings.Default.OutputDir;
 			// 
 			// outputDirLabel
 			// 
@@ -423,8 +423,8 @@ namespace PngGauntlet {
 			// 
 			this.outputDirChk.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			this.outputDirChk.AutoSize = true;
-			this.outputDirChk.Checked = Settings.Default.OverwriteFiles;
-			this.outputDirChk.DataBindings.Add(new Binding("Checked", Settings.Default, "OverwriteFiles", true, DataSourceUpdateMode.OnPropertyChanged));
+			this.outputDirChk.Checked = Properties.Settings.Default.OverwriteFiles;
+			this.outputDirChk.DataBindings.Add(new Binding("Checked", Properties.Settings.Default, "OverwriteFiles", true, DataSourceUpdateMode.OnPropertyChanged));
 			this.outputDirChk.FlatStyle = FlatStyle.System;
 			this.outputDirChk.Location = new Point(603, 2);
 			this.outputDirChk.Name = "outputDirChk";

@@ -9,7 +9,6 @@ using GlacialComponents.Controls;
 using Brilania.Updater;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using Brilania.Forms;
-using Brilania.Util;
 using PngGauntlet.Properties;
 using PngGauntlet.UI;
 
@@ -249,8 +248,8 @@ namespace PngGauntlet {
 			// optimizing.
 			pnggauntlet.OverwriteFiles = outputDirChk.Checked;
 			pnggauntlet.OutputDir = outputDir.Text;
-			pnggauntlet.UseThreads = Settings.Default.UseThreads;
-			pnggauntlet.AlwaysToPng = Settings.Default.AlwaysToPng;
+			pnggauntlet.UseThreads = Properties.Settings.Default.UseThreads;
+			pnggauntlet.AlwaysToPng = Properties.Settings.Default.AlwaysToPng;
 
 			statusText.Text = "压缩...";
 			compressStartTime = DateTime.Now;
@@ -366,14 +365,14 @@ namespace PngGauntlet {
 				optionsForm = new OptionsForm();
 				optionsForm.Hide();
 
-				if (Settings.Default.CheckForUpdates) {
+				if (Properties.Settings.Default.CheckForUpdates) {
 					updater.CheckForUpdates(Application.ProductName, Application.ProductVersion, this, false);
 				}
 
 				outputDirPanel.Enabled = !outputDirChk.Checked;
 
 				// get command line filenames
-				var files = Environment.GetCommandLineArgs().Skip(1).Where((filename) => File.Exists(filename));
+				var files = Environment.GetCommandLineArgs().Skip(1).Where((filename) => File.Exists(filename) || Directory.Exists(filename));
 				if (files.Count() > 0) {
 					pnggauntlet.AddFiles(files.ToArray());
 				}
@@ -395,16 +394,16 @@ namespace PngGauntlet {
 		private void LoadControlState() {
 			// A missing setting gets a new default, written back into Settings so it is saved on
 			// close.
-			pnggauntlet.PngOut = Settings.Default.PngOut = Settings.Default.PngOut ?? new Compressors.PngOut();
-			pnggauntlet.DeflOpt = Settings.Default.DeflOpt = Settings.Default.DeflOpt ?? new Compressors.DeflOpt();
-			pnggauntlet.OptiPng = Settings.Default.OptiPng = Settings.Default.OptiPng ?? new Compressors.OptiPng();
+			pnggauntlet.PngOut = Properties.Settings.Default.PngOut = Properties.Settings.Default.PngOut ?? new Compressors.PngOut();
+			pnggauntlet.DeflOpt = Properties.Settings.Default.DeflOpt = Properties.Settings.Default.DeflOpt ?? new Compressors.DeflOpt();
+			pnggauntlet.OptiPng = Properties.Settings.Default.OptiPng = Properties.Settings.Default.OptiPng ?? new Compressors.OptiPng();
 
-			windowManager = Settings.Default.WindowState = Settings.Default.WindowState ?? new WindowStateManager();
+			windowManager = Properties.Settings.Default.WindowState = Properties.Settings.Default.WindowState ?? new WindowStateManager();
 			windowManager.Parent = this;
 		}
 
 		private void SaveControlState() {
-			Settings.Default.Save();
+			Properties.Settings.Default.Save();
 		}
 
 		private void checkUpdatesItem_Click(object sender, EventArgs e) {
@@ -415,7 +414,7 @@ namespace PngGauntlet {
 			// Only "don't ask again" is acted on here. The setting is persisted by
 			// SaveControlState on close.
 			if (notagain) {
-				Settings.Default.CheckForUpdates = false;
+				Properties.Settings.Default.CheckForUpdates = false;
 			}
 		}
 

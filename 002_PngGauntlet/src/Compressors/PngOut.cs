@@ -73,7 +73,7 @@ namespace PngGauntlet.Compressors
 		public bool KeepGama { get; set; }
 
 		public bool KeepTimes {
-			get { return Settings.Default.KeepFileTimes; }
+			get { return Properties.Settings.Default.KeepFileTimes; }
 		}
 
 		public BuggyDecoderModes BuggyDecoderMode { get; set; }

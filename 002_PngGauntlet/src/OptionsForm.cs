@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
+using PngGauntlet.Compressors;
 
 namespace PngGauntlet {
-	class PngoutOptionsForm : Form {
+	class OptionsForm : Form {
 		private System.ComponentModel.IContainer components = null;
 		protected override void Dispose(bool disposing) {
 			if (disposing && (components != null)) {
@@ -21,7 +22,7 @@ namespace PngGauntlet {
 		/// the contents of this method with the code editor.
 		/// </summary>
 		private void InitializeComponent() {
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager( typeof( PngoutOptionsForm ) );
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager( typeof( OptionsForm ) );
 			this.keepTimes = new System.Windows.Forms.CheckBox();
 			this.chunks = new System.Windows.Forms.TextBox();
 			this.saveParams = new System.Windows.Forms.CheckBox();
@@ -45,8 +46,20 @@ namespace PngGauntlet {
 			System.Windows.Forms.Label label7 = new System.Windows.Forms.Label();
 			System.Windows.Forms.Label label6 = new System.Windows.Forms.Label();
 			System.Windows.Forms.GroupBox groupBox1 = new System.Windows.Forms.GroupBox();
+			System.Windows.Forms.GroupBox groupBox3 = new System.Windows.Forms.GroupBox();
+			System.Windows.Forms.Label label8 = new System.Windows.Forms.Label();
+			this.optiPngEnabled = new System.Windows.Forms.CheckBox();
+			this.optiPngLevel = new System.Windows.Forms.NumericUpDown();
+			this.optiPngFix = new System.Windows.Forms.CheckBox();
+			this.deflOptEnabled = new System.Windows.Forms.CheckBox();
+			this.deflOptKeepAllChunks = new System.Windows.Forms.CheckBox();
+			this.lowPriority = new System.Windows.Forms.CheckBox();
+			this.useThreads = new System.Windows.Forms.CheckBox();
+			this.alwaysToPng = new System.Windows.Forms.CheckBox();
+			this.checkForUpdates = new System.Windows.Forms.CheckBox();
 			groupBox2.SuspendLayout();
 			groupBox1.SuspendLayout();
+			groupBox3.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// groupBox2
@@ -289,6 +302,115 @@ namespace PngGauntlet {
 			this.colorTypeChoose.TabIndex = 0;
 			this.colorTypeChoose.SelectedIndexChanged += new System.EventHandler( this.colorTypeChoose_SelectedIndexChanged );
 			// 
+			// groupBox3
+			// 
+			groupBox3.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+						| System.Windows.Forms.AnchorStyles.Right)));
+			groupBox3.Controls.Add( this.optiPngEnabled );
+			groupBox3.Controls.Add( label8 );
+			groupBox3.Controls.Add( this.optiPngLevel );
+			groupBox3.Controls.Add( this.optiPngFix );
+			groupBox3.Controls.Add( this.deflOptEnabled );
+			groupBox3.Controls.Add( this.deflOptKeepAllChunks );
+			groupBox3.Controls.Add( this.lowPriority );
+			groupBox3.Controls.Add( this.useThreads );
+			groupBox3.Controls.Add( this.alwaysToPng );
+			groupBox3.Controls.Add( this.checkForUpdates );
+			groupBox3.Location = new System.Drawing.Point( 280, 33 );
+			groupBox3.Name = "groupBox3";
+			groupBox3.Size = new System.Drawing.Size( 254, 387 );
+			groupBox3.TabIndex = 10;
+			groupBox3.TabStop = false;
+			groupBox3.Text = "OptiPNG, DeflOpt and Running";
+			// 
+			// optiPngEnabled
+			// 
+			this.optiPngEnabled.AutoSize = true;
+			this.optiPngEnabled.Location = new System.Drawing.Point( 6, 20 );
+			this.optiPngEnabled.Name = "optiPngEnabled";
+			this.optiPngEnabled.TabIndex = 0;
+			this.optiPngEnabled.Text = "Use OptiPNG";
+			this.optiPngEnabled.UseVisualStyleBackColor = true;
+			// 
+			// optiPngFix
+			// 
+			this.optiPngFix.AutoSize = true;
+			this.optiPngFix.Location = new System.Drawing.Point( 6, 70 );
+			this.optiPngFix.Name = "optiPngFix";
+			this.optiPngFix.TabIndex = 1;
+			this.optiPngFix.Text = "OptiPNG: fix errors in the input";
+			this.optiPngFix.UseVisualStyleBackColor = true;
+			// 
+			// deflOptEnabled
+			// 
+			this.deflOptEnabled.AutoSize = true;
+			this.deflOptEnabled.Location = new System.Drawing.Point( 6, 100 );
+			this.deflOptEnabled.Name = "deflOptEnabled";
+			this.deflOptEnabled.TabIndex = 2;
+			this.deflOptEnabled.Text = "Use DeflOpt";
+			this.deflOptEnabled.UseVisualStyleBackColor = true;
+			// 
+			// deflOptKeepAllChunks
+			// 
+			this.deflOptKeepAllChunks.AutoSize = true;
+			this.deflOptKeepAllChunks.Location = new System.Drawing.Point( 6, 123 );
+			this.deflOptKeepAllChunks.Name = "deflOptKeepAllChunks";
+			this.deflOptKeepAllChunks.TabIndex = 3;
+			this.deflOptKeepAllChunks.Text = "DeflOpt: keep all chunks";
+			this.deflOptKeepAllChunks.UseVisualStyleBackColor = true;
+			// 
+			// lowPriority
+			// 
+			this.lowPriority.AutoSize = true;
+			this.lowPriority.Location = new System.Drawing.Point( 6, 153 );
+			this.lowPriority.Name = "lowPriority";
+			this.lowPriority.TabIndex = 4;
+			this.lowPriority.Text = "Run the tools at low priority";
+			this.lowPriority.UseVisualStyleBackColor = true;
+			// 
+			// useThreads
+			// 
+			this.useThreads.AutoSize = true;
+			this.useThreads.Location = new System.Drawing.Point( 6, 176 );
+			this.useThreads.Name = "useThreads";
+			this.useThreads.TabIndex = 5;
+			this.useThreads.Text = "Optimize several files at once";
+			this.useThreads.UseVisualStyleBackColor = true;
+			// 
+			// alwaysToPng
+			// 
+			this.alwaysToPng.AutoSize = true;
+			this.alwaysToPng.Location = new System.Drawing.Point( 6, 199 );
+			this.alwaysToPng.Name = "alwaysToPng";
+			this.alwaysToPng.TabIndex = 6;
+			this.alwaysToPng.Text = "Always write PNG, even when larger";
+			this.alwaysToPng.UseVisualStyleBackColor = true;
+			// 
+			// checkForUpdates
+			// 
+			this.checkForUpdates.AutoSize = true;
+			this.checkForUpdates.Location = new System.Drawing.Point( 6, 222 );
+			this.checkForUpdates.Name = "checkForUpdates";
+			this.checkForUpdates.TabIndex = 7;
+			this.checkForUpdates.Text = "Check for updates at start";
+			this.checkForUpdates.UseVisualStyleBackColor = true;
+			// 
+			// label8
+			// 
+			label8.AutoSize = true;
+			label8.Location = new System.Drawing.Point( 6, 47 );
+			label8.Name = "optiPngLevelLabel";
+			label8.Text = "OptiPNG level:";
+			// 
+			// optiPngLevel
+			// 
+			this.optiPngLevel.Location = new System.Drawing.Point( 130, 44 );
+			this.optiPngLevel.Maximum = new decimal( 7 );
+			this.optiPngLevel.Name = "optiPngLevel";
+			this.optiPngLevel.Size = new System.Drawing.Size( 50, 20 );
+			this.optiPngLevel.TabIndex = 8;
+			this.optiPngLevel.ValueChanged += new System.EventHandler( this.optiPngLevel_ValueChanged );
+			// 
 			// pngoutHelpLink
 			// 
 			this.pngoutHelpLink.AutoSize = true;
@@ -305,7 +427,7 @@ namespace PngGauntlet {
 			this.closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.closeButton.AutoSize = true;
 			this.closeButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-			this.closeButton.Location = new System.Drawing.Point( 192, 426 );
+			this.closeButton.Location = new System.Drawing.Point( 459, 426 );
 			this.closeButton.Name = "closeButton";
 			this.closeButton.Size = new System.Drawing.Size( 75, 23 );
 			this.closeButton.TabIndex = 9;
@@ -313,23 +435,26 @@ namespace PngGauntlet {
 			this.closeButton.UseVisualStyleBackColor = true;
 			this.closeButton.Click += new System.EventHandler( this.closeButton_Click );
 			// 
-			// PngoutOptionsForm
+			// OptionsForm
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF( 6F, 13F );
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size( 279, 461 );
+			this.ClientSize = new System.Drawing.Size( 546, 461 );
 			this.Controls.Add( this.closeButton );
 			this.Controls.Add( this.pngoutHelpLink );
 			this.Controls.Add( groupBox2 );
 			this.Controls.Add( groupBox1 );
+			this.Controls.Add( groupBox3 );
 			this.Icon = ((System.Drawing.Icon)( resources.GetObject( "$this.Icon" ) ));
-			this.Name = "PngoutOptionsForm";
-			this.Text = "PNGOUT Options";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler( this.PngoutOptionsForm_FormClosing );
+			this.Name = "OptionsForm";
+			this.Text = "Options";
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler( this.OptionsForm_FormClosing );
 			groupBox2.ResumeLayout( false );
 			groupBox2.PerformLayout();
 			groupBox1.ResumeLayout( false );
 			groupBox1.PerformLayout();
+			groupBox3.ResumeLayout( false );
+			groupBox3.PerformLayout();
 			this.ResumeLayout( false );
 			this.PerformLayout();
 
@@ -350,22 +475,40 @@ namespace PngGauntlet {
 		private CheckBox keepAllChunks;
 		private CheckBox keepPalette;
 		private Button closeButton;
-		private PngOutRunner pngoutRunner;
+		private PngOut pngoutRunner;
 		private CheckBox keepTimes;
+		private CheckBox optiPngEnabled;
+		private NumericUpDown optiPngLevel;
+		private CheckBox optiPngFix;
+		private CheckBox deflOptEnabled;
+		private CheckBox deflOptKeepAllChunks;
+		private CheckBox lowPriority;
+		private CheckBox useThreads;
+		private CheckBox alwaysToPng;
+		private CheckBox checkForUpdates;
 
-		public PngoutOptionsForm(PngOutRunner pngoutRunner) {
+		public OptionsForm() {
 			InitializeComponent();
 			foreach(Control c in this.Controls) {
 				MainForm.fixFonts(c);
 			}
-			this.pngoutRunner = pngoutRunner;
+			this.pngoutRunner = Properties.Settings.Default.PngOut;
 
 			saveParams.DataBindings.Add( "Checked", pngoutRunner, "KeepParams" );
 			keepPalette.DataBindings.Add( "Checked", pngoutRunner, "KeepPaletteOrder" );
 			randomizeHuffman.DataBindings.Add( "Checked", pngoutRunner, "RandomizeInitialTables" );
 			keepAllChunks.DataBindings.Add( "Checked", pngoutRunner, "KeepAllChunks" );
-			keepTimes.DataBindings.Add( "Checked", pngoutRunner, "KeepTimes" );
+			keepTimes.DataBindings.Add( "Checked", Properties.Settings.Default, "KeepFileTimes" );
 			chunks.DataBindings.Add( "Text", pngoutRunner, "ChunksToKeep" );
+			optiPngEnabled.DataBindings.Add( "Checked", Properties.Settings.Default.OptiPng, "Enabled" );
+			optiPngFix.DataBindings.Add( "Checked", Properties.Settings.Default.OptiPng, "Fix" );
+			optiPngLevel.Value = Properties.Settings.Default.OptiPng.OptimizationLevel ?? 2;
+			deflOptEnabled.DataBindings.Add( "Checked", Properties.Settings.Default.DeflOpt, "Enabled" );
+			deflOptKeepAllChunks.DataBindings.Add( "Checked", Properties.Settings.Default.DeflOpt, "KeepAllChunks" );
+			lowPriority.DataBindings.Add( "Checked", Properties.Settings.Default, "LowPriority" );
+			useThreads.DataBindings.Add( "Checked", Properties.Settings.Default, "UseThreads" );
+			alwaysToPng.DataBindings.Add( "Checked", Properties.Settings.Default, "AlwaysToPng" );
+			checkForUpdates.DataBindings.Add( "Checked", Properties.Settings.Default, "CheckForUpdates" );
 
 			switch(pngoutRunner.BitDepth) {
 				case 0:
@@ -389,19 +532,19 @@ namespace PngGauntlet {
 				case null:
 					colorTypeChoose.SelectedIndex = 0;
 					break;
-				case PngOutRunner.ColorTypes.Gray:
+				case PngOut.ColorTypes.Gray:
 					colorTypeChoose.SelectedIndex = 1;
 					break;
-				case PngOutRunner.ColorTypes.GrayAlpha:
+				case PngOut.ColorTypes.GrayAlpha:
 					colorTypeChoose.SelectedIndex = 2;
 					break;
-				case PngOutRunner.ColorTypes.Paletted:
+				case PngOut.ColorTypes.Paletted:
 					colorTypeChoose.SelectedIndex = 3;
 					break;
-				case PngOutRunner.ColorTypes.RGB:
+				case PngOut.ColorTypes.RGB:
 					colorTypeChoose.SelectedIndex = 4;
 					break;
-				case PngOutRunner.ColorTypes.RGBAlpha:
+				case PngOut.ColorTypes.RGBAlpha:
 					colorTypeChoose.SelectedIndex = 5;
 					break;
 			}
@@ -422,7 +565,7 @@ namespace PngGauntlet {
 			buggyDecoderMode.SelectedIndex = (int)pngoutRunner.BuggyDecoderMode;
 		}
 
-		private void PngoutOptionsForm_FormClosing(object sender, FormClosingEventArgs e) {
+		private void OptionsForm_FormClosing(object sender, FormClosingEventArgs e) {
 			Hide();
 			e.Cancel = true;
 		}
@@ -471,25 +614,25 @@ namespace PngGauntlet {
 					pngoutRunner.ColorType = null;
 					break;
 				case 1:
-					pngoutRunner.ColorType = PngOutRunner.ColorTypes.Gray;
+					pngoutRunner.ColorType = PngOut.ColorTypes.Gray;
 					break;
 				case 2:
-					pngoutRunner.ColorType = PngOutRunner.ColorTypes.GrayAlpha;
+					pngoutRunner.ColorType = PngOut.ColorTypes.GrayAlpha;
 					break;
 				case 3:
-					pngoutRunner.ColorType = PngOutRunner.ColorTypes.Paletted;
+					pngoutRunner.ColorType = PngOut.ColorTypes.Paletted;
 					break;
 				case 4:
-					pngoutRunner.ColorType = PngOutRunner.ColorTypes.RGB;
+					pngoutRunner.ColorType = PngOut.ColorTypes.RGB;
 					break;
 				case 5:
-					pngoutRunner.ColorType = PngOutRunner.ColorTypes.RGBAlpha;
+					pngoutRunner.ColorType = PngOut.ColorTypes.RGBAlpha;
 					break;
 			}
 		}
 
 		private void outputFilterChoose_SelectedIndexChanged(object sender, EventArgs e) {
-			pngoutRunner.FilterType = (outputFilterChoose.SelectedIndex == 0) ? null : (PngOutRunner.FilterTypes?)(outputFilterChoose.SelectedIndex - 1);
+			pngoutRunner.FilterType = (outputFilterChoose.SelectedIndex == 0) ? null : (PngOut.FilterTypes?)(outputFilterChoose.SelectedIndex - 1);
 		}
 
 		private void blockSplit_TextChanged(object sender, EventArgs e) {
@@ -510,8 +653,12 @@ namespace PngGauntlet {
 			}
 		}
 
+		private void optiPngLevel_ValueChanged(object sender, EventArgs e) {
+			Properties.Settings.Default.OptiPng.OptimizationLevel = (int)optiPngLevel.Value;
+		}
+
 		private void buggyDecoderMode_SelectedIndexChanged(object sender, EventArgs e) {
-			pngoutRunner.BuggyDecoderMode = (PngOutRunner.BuggyDecoderModes)buggyDecoderMode.SelectedIndex;
+			pngoutRunner.BuggyDecoderMode = (PngOut.BuggyDecoderModes)buggyDecoderMode.SelectedIndex;
 		}
 
 
