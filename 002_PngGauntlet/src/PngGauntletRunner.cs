@@ -382,9 +382,9 @@ namespace PngGauntlet
                     compressor.ProgressChanged += PngOutProgressHandler;
                     cancelToken.ThrowIfCancellationRequested();
                     OnProgressChanged((int)progressOffset, inputFilename, compressor.Name);
+                    // Optimize raises FileFailed for a false result.
                     if (!compressor.Run(tempOutputFile, cancelToken))
                     {
-                        OnFileFailed(inputFilename);
                         return false;
                     }
                     cancelToken.ThrowIfCancellationRequested();
