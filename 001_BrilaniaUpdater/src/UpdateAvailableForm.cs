@@ -198,7 +198,7 @@ namespace Brilania.Updater
 			Uri uri;
 			if(Uri.TryCreate(downloadUrl, UriKind.Absolute, out uri)
 				&& (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
-				Process.Start(uri.AbsoluteUri);
+				Brilania.Forms.BrowserHelper.LaunchUrl(uri.AbsoluteUri);
 		}
 
 		private void downloadLink_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
