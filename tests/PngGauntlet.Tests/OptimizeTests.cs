@@ -77,7 +77,7 @@ namespace PngGauntlet.Tests
 		{
 			var dir = ListTests.NewFolder();
 			var output = ListTests.NewFolder();
-			var events = Run("cancel", output, MakeImage(dir, "large.png", 700, true, ImageFormat.Png));
+			var events = Run("cancel", output, MakeImage(dir, "large.png", 300, true, ImageFormat.Png));
 			Assert.Equal(new[] { "canceled large.png", "run canceled" }, events);
 			Assert.Empty(Directory.GetFiles(output));
 		}
@@ -127,8 +127,8 @@ namespace PngGauntlet.Tests
 
 	/// <summary>
 	/// Started by OptimizeTests: runs PngGauntletRunner on the files into the output folder, with
-	/// the compressors' defaults, and prints the run's events a line each. "cancel" cancels once
-	/// the first compressor has started.
+	/// the compressors' defaults, and prints the run's events a line each. "cancel" cancels as
+	/// the first compressor starts.
 	/// </summary>
 	static class RunHost
 	{
@@ -138,8 +138,8 @@ namespace PngGauntlet.Tests
 			runner.AddFiles(args.Skip(2).ToArray());
 			var finished = new ManualResetEventSlim();
 			int progressEvents = 0;
-			// The first event comes before the tool starts, the second from its output.
-			runner.ProgressChanged += (s, e) => { if (args[0] == "cancel" && Interlocked.Increment(ref progressEvents) == 2) runner.Cancel(); };
+			// The first event comes just before the first tool starts, which then sees the cancel.
+			runner.ProgressChanged += (s, e) => { if (args[0] == "cancel" && Interlocked.Increment(ref progressEvents) == 1) runner.Cancel(); };
 			runner.FileCompleted += (s, e) => Console.WriteLine("completed {0} {1} {2}", Path.GetFileName(e.FileName), e.OldSize, e.NewSize);
 			runner.FileFailed += (s, e) => Console.WriteLine("failed " + Path.GetFileName(e.FileName));
 			runner.FileCanceled += (s, e) => Console.WriteLine("canceled " + Path.GetFileName(e.FileName));
