@@ -40,6 +40,8 @@ namespace Brilania.Updater
 
 			this.CancelButton = cancelButton;
 			this.ClientSize = new System.Drawing.Size(320, 92);
+			// Only Cancel (or Escape) closes it, so that UpdaterUtility knows the check was given up.
+			this.ControlBox = false;
 			this.Controls.Add(this.progressLabel);
 			this.Controls.Add(progressBar);
 			this.Controls.Add(cancelButton);
