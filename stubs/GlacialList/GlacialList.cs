@@ -200,7 +200,7 @@ namespace GlacialComponents.Controls
 		int VisibleRows { get { return Math.Max(1, (ClientSize.Height - RowsTop) / ItemHeight); } }
 		int FirstRow { get { return scrollBar.Visible ? scrollBar.Value : 0; } }
 
-		/// <summary>The columns' left edges and widths; a Flex column takes the width that is left.</summary>
+		/// <summary>The columns' widths; a Flex column takes the width that is left.</summary>
 		int[] ColumnWidths()
 		{
 			var widths = Columns.Select(c => c.Width).ToArray();
