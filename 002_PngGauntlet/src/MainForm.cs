@@ -310,8 +310,15 @@ namespace PngGauntlet {
 		private void PasteFiles() {
 			if (Clipboard.ContainsFileDropList() && !locked) {
 				var fileList = Clipboard.GetFileDropList();
-				var filenames = new string[fileList.Count];
-				fileList.CopyTo(filenames, 0);
+				string[] filenames;
+				if (fileList == null) {
+					// Mono offers a pasted file list only as text, one file:// URI a line.
+					filenames = Clipboard.GetText().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+						.Select(line => new Uri(line).LocalPath).ToArray();
+				} else {
+					filenames = new string[fileList.Count];
+					fileList.CopyTo(filenames, 0);
+				}
 				pnggauntlet.AddFiles(filenames);
 			}
 		}
