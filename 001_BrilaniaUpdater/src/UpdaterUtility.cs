@@ -41,7 +41,12 @@ namespace Brilania.Updater
 			}
 			if(owner.InvokeRequired)
 			{
-				owner.Invoke(new UpdateChecker(CheckForUpdates), new object[] {productName, versionString, owner, showProgress});
+				// The check starts again on the owner's thread, which takes the flag itself.
+				lock(this)
+				{
+					isUpdating = false;
+				}
+				return (bool)owner.Invoke(new UpdateChecker(CheckForUpdates), new object[] {productName, versionString, owner, showProgress});
 			}
 			us = new UpdateService();
             us.AllowAutoRedirect = true;
@@ -63,6 +68,7 @@ namespace Brilania.Updater
 		private void FinishedChecking(IAsyncResult ar)
 		{
 			UpdateInfo info = null;
+			Exception error = null;
 			try
 			{
 				info = us.EndCheckForUpdates(ar);
@@ -71,6 +77,7 @@ namespace Brilania.Updater
 			{
 				Trace.WriteLine(e.ToString());
 				info = null;
+				error = e;
 			}
 			UpdateProgressForm progress = progressForm;
 			if(showProgress)
@@ -79,7 +86,11 @@ namespace Brilania.Updater
 				if(progress == null || progress.Cancelled)
 					return;
 				progress.Invoke(new ThreadStart(progress.Close));
-				if(info == null)
+				if(error != null)
+				{
+					MessageBox.Show("无法检查更新：" + error.Message, productName + " Updates", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+				else if(info == null)
 				{
 					MessageBox.Show("没有可用的更新。", productName + " Updates", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
@@ -118,7 +129,8 @@ namespace Brilania.Updater
 			{
 				isUpdating = false;
 			}
-			OnUpdateChoice(choice, notagain);
+			if(OnUpdateChoice != null)
+				OnUpdateChoice(choice, notagain);
 		}
 		private void progressForm_Closed(object sender, EventArgs e)
 		{
