@@ -566,8 +566,11 @@ namespace PngGauntlet {
 		}
 
 		private void OptionsForm_FormClosing(object sender, FormClosingEventArgs e) {
-			Hide();
-			e.Cancel = true;
+			// Only a user's close hides the form; an exit or the end of the session closes it.
+			if(e.CloseReason == CloseReason.UserClosing) {
+				Hide();
+				e.Cancel = true;
+			}
 		}
 
 		private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
@@ -579,19 +582,25 @@ namespace PngGauntlet {
 		}
 
 		private void blockSplitType_SelectedIndexChanged(object sender, EventArgs e) {
-			switch(blockSplitType.SelectedIndex) {
-				case 0:
-					pngoutRunner.BlockSplitThreshold = null;
-					pngoutRunner.HuffmanBlocksNum = null;
-					break;
-				case 1:
-					pngoutRunner.BlockSplitThreshold = uint.Parse( blockSplit.Text );
-					pngoutRunner.HuffmanBlocksNum = null;
-					break;
-				case 2:
-					pngoutRunner.BlockSplitThreshold = null;
-					pngoutRunner.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
-					break;
+			try {
+				switch(blockSplitType.SelectedIndex) {
+					case 0:
+						pngoutRunner.BlockSplitThreshold = null;
+						pngoutRunner.HuffmanBlocksNum = null;
+						break;
+					case 1:
+						pngoutRunner.BlockSplitThreshold = uint.Parse( blockSplit.Text );
+						pngoutRunner.HuffmanBlocksNum = null;
+						break;
+					case 2:
+						pngoutRunner.BlockSplitThreshold = null;
+						pngoutRunner.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
+						break;
+				}
+			} catch(FormatException) {
+				MessageBox.Show( this, "You must enter a number.", "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Error );
+			} catch(OverflowException) {
+				MessageBox.Show( this, "You must enter a number.", "Invalid Input", MessageBoxButtons.OK, MessageBoxIcon.Error );
 			}
 			blockSplit.Enabled = blockSplitType.SelectedIndex > 0;
 		}

@@ -395,7 +395,7 @@ namespace PngGauntlet
                 newsize = tempOutputFile.Length;
                 // Keeps the original when the result grew. The exception is AlwaysToPng with a
                 // non-PNG input, where the larger PNG is still written.
-                if (newsize > oldsize && !(AlwaysToPng && inputFileInfo.Extension != ".png"))
+                if (newsize > oldsize && !(AlwaysToPng && !inputFileInfo.Extension.Equals(".png", StringComparison.OrdinalIgnoreCase)))
                 {
                     tempOutputFile.Delete();
                     if (!OverwriteFiles)
@@ -460,22 +460,26 @@ namespace PngGauntlet
         /// </summary>
         void ConvertImageToPng(FileInfo inputFileInfo, string outputFileName)
         {
-            Image img = Image.FromFile(inputFileInfo.FullName);
-            var fd = new FrameDimension(img.FrameDimensionsList[0]);
-            int frames = img.GetFrameCount(fd);
-            if (frames > 1)
+            using (Image img = Image.FromFile(inputFileInfo.FullName))
             {
-                throw new ArgumentException("Uncompressible Image");
+                var fd = new FrameDimension(img.FrameDimensionsList[0]);
+                int frames = img.GetFrameCount(fd);
+                if (frames > 1)
+                {
+                    throw new ArgumentException("Uncompressible Image");
+                }
+                img.Save(outputFileName, ImageFormat.Png);
             }
-            img.Save(outputFileName, ImageFormat.Png);
         }
 
         bool FileIsUncompressible(FileInfo inputFileInfo)
         {
-            Image img = Image.FromFile(inputFileInfo.FullName);
-            var fd = new FrameDimension(img.FrameDimensionsList[0]);
-            int frames = img.GetFrameCount(fd);
-            return (frames > 1);
+            using (Image img = Image.FromFile(inputFileInfo.FullName))
+            {
+                var fd = new FrameDimension(img.FrameDimensionsList[0]);
+                int frames = img.GetFrameCount(fd);
+                return (frames > 1);
+            }
         }
 
         void OnFileStarted(string filename)
@@ -488,8 +492,8 @@ namespace PngGauntlet
         {
             // A unique temp name with a .png extension. The working copy lives here, so the
             // compressors never touch the input.
-            var temppath = Path.ChangeExtension(Path.GetTempFileName(), ".png");
-            if (inputFileInfo.Extension != ".png")
+            var temppath = Path.Combine(Path.GetTempPath(), Path.ChangeExtension(Path.GetRandomFileName(), ".png"));
+            if (!inputFileInfo.Extension.Equals(".png", StringComparison.OrdinalIgnoreCase))
             {
                 ConvertImageToPng(inputFileInfo, temppath);
             }

@@ -221,7 +221,8 @@ namespace PngGauntlet
             dError.EndInvoke(errHandle);
 
             //return true on success
-            return proc.ExitCode == 0;
+            using (proc)
+                return proc.ExitCode == 0;
         }
 
         private void WatchOutput(StreamReader stream)

@@ -113,6 +113,7 @@ namespace PngGauntlet
             {
                 GLItem item = files[filename];
                 this.Items.Remove(item);
+                files.Remove(filename);
             }
             this.Invalidate();
         }
@@ -186,10 +187,10 @@ namespace PngGauntlet
         {
             this.Items.SortBy<double>(item =>
             {
-                var str = item.SubItems[(int) column].Text;
-                // Empty cells sort as zero.
+                var str = numericishRegex.Match(item.SubItems[(int) column].Text).Value;
+                // Empty cells, and cells with no leading number (a non-finite percentage), sort as zero.
                 return !String.IsNullOrEmpty(str) 
-                    ? Double.Parse(numericishRegex.Match(str).Value) 
+                    ? Double.Parse(str) 
                     : 0;
             }, sortDirection);
         }

@@ -91,5 +91,10 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 		{
 			throw new PlatformNotSupportedException("Task dialogs are not on this host.");
 		}
+
+		public void Close()
+		{
+			throw new PlatformNotSupportedException("Task dialogs are not on this host.");
+		}
 	}
 }

@@ -102,6 +102,13 @@ namespace PngGauntlet.Tests
 				Assert.Equal(new[] { "two.png", "nine.png", "ten.png" }, list.Items.Select(i => i.Text));
 				list.Sort(1, SortDirections.SortDescending);
 				Assert.Equal(new[] { "ten.png", "nine.png", "two.png" }, list.Items.Select(i => i.Text));
+
+				// An empty original gives a percentage that is no number; it sorts as zero.
+				var empty = WriteFile(dir, "empty.png", 0);
+				runner.AddFiles(new[] { empty });
+				list.FinishFile(empty, 0, 0);
+				list.Sort(3, SortDirections.SortDescending);
+				Assert.Equal("empty.png", list.Items.Last().Text);
 			}
 		}
 
@@ -114,12 +121,20 @@ namespace PngGauntlet.Tests
 			runner.OptiPng = Properties.Settings.Default.OptiPng = new OptiPng();
 			Properties.Settings.Default.DeflOpt = new DeflOpt();
 			using (var form = new OptionsForm())
+			using (var closeMessages = new Timer { Interval = 200 })
 			{
 				((ComboBox)form.Controls.Find("outputFilterChoose", true)[0]).SelectedIndex = 5;
 				((NumericUpDown)form.Controls.Find("optiPngLevel", true)[0]).Value = 3;
+
+				// A block split mode chosen with no number in the box is refused with a message.
+				closeMessages.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+				closeMessages.Start();
+				form.Controls.Find("blockSplit", true)[0].Text = "";
+				((ComboBox)form.Controls.Find("blockSplitType", true)[0]).SelectedIndex = 2;
 			}
 			Assert.Equal(PngOut.FilterTypes.Paeth, runner.PngOut.FilterType);
 			Assert.Equal(3, runner.OptiPng.OptimizationLevel);
+			Assert.Null(runner.PngOut.HuffmanBlocksNum);
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace PngGauntlet.Tests
 		/// <summary>
 		/// Runs RunHost in its own mono process: Application.StartupPath is then this folder, where
 		/// the build puts support/ with the compressors (under the test host it is the host's folder).
+		/// Its temp folder is a new one, which the run must leave empty.
 		/// </summary>
 		static string[] Run(string mode, string outputDir, params string[] files)
 		{
@@ -39,10 +40,13 @@ namespace PngGauntlet.Tests
 				UseShellExecute = false,
 				RedirectStandardOutput = true
 			};
+			var temp = ListTests.NewFolder();
+			info.EnvironmentVariables["TMPDIR"] = temp;
 			using (var process = Process.Start(info))
 			{
 				var output = process.StandardOutput.ReadToEnd();
 				Assert.True(process.WaitForExit(120000));
+				Assert.Empty(Directory.GetFileSystemEntries(temp));
 				return output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			}
 		}

@@ -102,7 +102,8 @@ namespace PngGauntlet.Compressors
 			readOutput.EndInvoke(readOutputResult);
 			readError.EndInvoke(readErrorResult);
 
-			return AnalyzeExitCode(p);
+			using (p)
+				return AnalyzeExitCode(p);
 		}
 
 		/// <summary>

@@ -49,15 +49,17 @@ namespace PngGauntlet.UI
 				var button_createDir = new TaskDialogButton("buttonCreateDir", "Create directory");
 				var button_cancel = new TaskDialogButton("buttonCancel", "Cancel");
 				bool result = false;
-				// Hook up events
+				var dlg = new TaskDialog();
+				// Hook up events. Custom buttons don't close the dialog themselves.
 				button_createDir.Click += delegate
 				{
 					// Show blocks until the dialog closes, so this handler has set result before
 					// it is returned.
 					result = CreateDirectory(outputDir);
+					dlg.Close();
 				};
+				button_cancel.Click += delegate { dlg.Close(); };
 
-				var dlg = new TaskDialog();
 				dlg.Controls.Add(button_createDir);
 				dlg.Controls.Add(button_cancel);
 				dlg.Caption = CAPTION;
