@@ -12,6 +12,9 @@ using Brilania.Updater.UpdateWebService;
 using UpdateServer;
 using Xunit;
 
+// The tests share Application.OpenForms and the settings, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PngGauntlet.Tests
 {
 	public class UpdaterTests
