@@ -420,7 +420,7 @@ namespace PngGauntlet {
 			this.pngoutHelpLink.TabIndex = 8;
 			this.pngoutHelpLink.TabStop = true;
 			this.pngoutHelpLink.Text = "Read about PNGOUT options";
-			this.pngoutHelpLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler( this.linkLabel1_LinkClicked );
+			this.pngoutHelpLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler( this.pngoutHelpLink_LinkClicked );
 			// 
 			// closeButton
 			// 
@@ -475,7 +475,7 @@ namespace PngGauntlet {
 		private CheckBox keepAllChunks;
 		private CheckBox keepPalette;
 		private Button closeButton;
-		private PngOut pngoutRunner;
+		private PngOut pngOut;
 		private CheckBox keepTimes;
 		private CheckBox optiPngEnabled;
 		private NumericUpDown optiPngLevel;
@@ -492,14 +492,14 @@ namespace PngGauntlet {
 			foreach(Control c in this.Controls) {
 				MainForm.fixFonts(c);
 			}
-			this.pngoutRunner = Properties.Settings.Default.PngOut;
+			this.pngOut = Properties.Settings.Default.PngOut;
 
-			saveParams.DataBindings.Add( "Checked", pngoutRunner, "KeepParams" );
-			keepPalette.DataBindings.Add( "Checked", pngoutRunner, "KeepPaletteOrder" );
-			randomizeHuffman.DataBindings.Add( "Checked", pngoutRunner, "RandomizeInitialTables" );
-			keepAllChunks.DataBindings.Add( "Checked", pngoutRunner, "KeepAllChunks" );
+			saveParams.DataBindings.Add( "Checked", pngOut, "KeepParams" );
+			keepPalette.DataBindings.Add( "Checked", pngOut, "KeepPaletteOrder" );
+			randomizeHuffman.DataBindings.Add( "Checked", pngOut, "RandomizeInitialTables" );
+			keepAllChunks.DataBindings.Add( "Checked", pngOut, "KeepAllChunks" );
 			keepTimes.DataBindings.Add( "Checked", Properties.Settings.Default, "KeepFileTimes" );
-			chunks.DataBindings.Add( "Text", pngoutRunner, "ChunksToKeep" );
+			chunks.DataBindings.Add( "Text", pngOut, "ChunksToKeep" );
 			optiPngEnabled.DataBindings.Add( "Checked", Properties.Settings.Default.OptiPng, "Enabled" );
 			optiPngFix.DataBindings.Add( "Checked", Properties.Settings.Default.OptiPng, "Fix" );
 			optiPngLevel.Value = Properties.Settings.Default.OptiPng.OptimizationLevel ?? 2;
@@ -510,7 +510,7 @@ namespace PngGauntlet {
 			alwaysToPng.DataBindings.Add( "Checked", Properties.Settings.Default, "AlwaysToPng" );
 			checkForUpdates.DataBindings.Add( "Checked", Properties.Settings.Default, "CheckForUpdates" );
 
-			switch(pngoutRunner.BitDepth) {
+			switch(pngOut.BitDepth) {
 				case 0:
 					bitDepthCombo.SelectedIndex = 0;
 					break;
@@ -528,7 +528,7 @@ namespace PngGauntlet {
 					break;
 			}
 
-			switch(pngoutRunner.ColorType) {
+			switch(pngOut.ColorType) {
 				case null:
 					colorTypeChoose.SelectedIndex = 0;
 					break;
@@ -549,20 +549,20 @@ namespace PngGauntlet {
 					break;
 			}
 
-			outputFilterChoose.SelectedIndex = (pngoutRunner.FilterType == null) ? 0 : ((int)pngoutRunner.FilterType + 1);
+			outputFilterChoose.SelectedIndex = (pngOut.FilterType == null) ? 0 : ((int)pngOut.FilterType + 1);
 
-			if(pngoutRunner.BlockSplitThreshold != null) {
-				blockSplit.Text = pngoutRunner.BlockSplitThreshold.ToString();
+			if(pngOut.BlockSplitThreshold != null) {
+				blockSplit.Text = pngOut.BlockSplitThreshold.ToString();
 				blockSplitType.SelectedIndex = 1;
-			} else if(pngoutRunner.HuffmanBlocksNum != null) {
-				blockSplit.Text = pngoutRunner.HuffmanBlocksNum.ToString();
+			} else if(pngOut.HuffmanBlocksNum != null) {
+				blockSplit.Text = pngOut.HuffmanBlocksNum.ToString();
 				blockSplitType.SelectedIndex = 2;
 			} else {
 				blockSplitType.SelectedIndex = 0;
 				blockSplit.Text = "256";
 			}
 
-			buggyDecoderMode.SelectedIndex = (int)pngoutRunner.BuggyDecoderMode;
+			buggyDecoderMode.SelectedIndex = (int)pngOut.BuggyDecoderMode;
 		}
 
 		private void OptionsForm_FormClosing(object sender, FormClosingEventArgs e) {
@@ -573,7 +573,7 @@ namespace PngGauntlet {
 			}
 		}
 
-		private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
+		private void pngoutHelpLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) {
 			Brilania.Forms.BrowserHelper.LaunchUrl( "http://www.advsys.net/ken/util/pngout.htm" );
 		}
 
@@ -585,16 +585,16 @@ namespace PngGauntlet {
 			try {
 				switch(blockSplitType.SelectedIndex) {
 					case 0:
-						pngoutRunner.BlockSplitThreshold = null;
-						pngoutRunner.HuffmanBlocksNum = null;
+						pngOut.BlockSplitThreshold = null;
+						pngOut.HuffmanBlocksNum = null;
 						break;
 					case 1:
-						pngoutRunner.BlockSplitThreshold = uint.Parse( blockSplit.Text );
-						pngoutRunner.HuffmanBlocksNum = null;
+						pngOut.BlockSplitThreshold = uint.Parse( blockSplit.Text );
+						pngOut.HuffmanBlocksNum = null;
 						break;
 					case 2:
-						pngoutRunner.BlockSplitThreshold = null;
-						pngoutRunner.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
+						pngOut.BlockSplitThreshold = null;
+						pngOut.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
 						break;
 				}
 			} catch(FormatException) {
@@ -611,37 +611,37 @@ namespace PngGauntlet {
 
 		private void bitDepthCombo_SelectedIndexChanged(object sender, EventArgs e) {
 			if(bitDepthCombo.SelectedIndex == 0) {
-				pngoutRunner.BitDepth = 0;
+				pngOut.BitDepth = 0;
 				return;
 			}
-			pngoutRunner.BitDepth = 1 << (bitDepthCombo.SelectedIndex - 1);
+			pngOut.BitDepth = 1 << (bitDepthCombo.SelectedIndex - 1);
 		}
 
 		private void colorTypeChoose_SelectedIndexChanged(object sender, EventArgs e) {
 			switch(colorTypeChoose.SelectedIndex) {
 				case 0:
-					pngoutRunner.ColorType = null;
+					pngOut.ColorType = null;
 					break;
 				case 1:
-					pngoutRunner.ColorType = PngOut.ColorTypes.Gray;
+					pngOut.ColorType = PngOut.ColorTypes.Gray;
 					break;
 				case 2:
-					pngoutRunner.ColorType = PngOut.ColorTypes.GrayAlpha;
+					pngOut.ColorType = PngOut.ColorTypes.GrayAlpha;
 					break;
 				case 3:
-					pngoutRunner.ColorType = PngOut.ColorTypes.Paletted;
+					pngOut.ColorType = PngOut.ColorTypes.Paletted;
 					break;
 				case 4:
-					pngoutRunner.ColorType = PngOut.ColorTypes.RGB;
+					pngOut.ColorType = PngOut.ColorTypes.RGB;
 					break;
 				case 5:
-					pngoutRunner.ColorType = PngOut.ColorTypes.RGBAlpha;
+					pngOut.ColorType = PngOut.ColorTypes.RGBAlpha;
 					break;
 			}
 		}
 
 		private void outputFilterChoose_SelectedIndexChanged(object sender, EventArgs e) {
-			pngoutRunner.FilterType = (outputFilterChoose.SelectedIndex == 0) ? null : (PngOut.FilterTypes?)(outputFilterChoose.SelectedIndex - 1);
+			pngOut.FilterType = (outputFilterChoose.SelectedIndex == 0) ? null : (PngOut.FilterTypes?)(outputFilterChoose.SelectedIndex - 1);
 		}
 
 		private void blockSplit_TextChanged(object sender, EventArgs e) {
@@ -649,10 +649,10 @@ namespace PngGauntlet {
 			try {
 				switch(blockSplitType.SelectedIndex) {
 					case 1:
-						pngoutRunner.BlockSplitThreshold = uint.Parse( blockSplit.Text );
+						pngOut.BlockSplitThreshold = uint.Parse( blockSplit.Text );
 						break;
 					case 2:
-						pngoutRunner.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
+						pngOut.HuffmanBlocksNum = uint.Parse( blockSplit.Text );
 						break;
 				}
 			} catch(FormatException) {
@@ -667,7 +667,7 @@ namespace PngGauntlet {
 		}
 
 		private void buggyDecoderMode_SelectedIndexChanged(object sender, EventArgs e) {
-			pngoutRunner.BuggyDecoderMode = (PngOut.BuggyDecoderModes)buggyDecoderMode.SelectedIndex;
+			pngOut.BuggyDecoderMode = (PngOut.BuggyDecoderModes)buggyDecoderMode.SelectedIndex;
 		}
 
 
