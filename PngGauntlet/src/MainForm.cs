@@ -90,7 +90,7 @@ namespace PngGauntlet {
 
 			// The backslash escapes the colon in the TimeSpan format. Savings go from bytes to KB,
 			// for example 51200 bytes shows as 50.00.
-			statusText.Text = String.Format("压缩 {0}/{1} 文件. 减少 {2:0.00} KB .总计 {3:m\\:ss}.", numFilesCompressed, reportList.Count, (double) totalSavings * 1.0 / 1024.0, ts);
+			statusText.Text = String.Format("压缩 {0}/{1} 文件. 减少 {2:0.00} KB .总计 {3:m\\:ss}.", numFilesCompressed, reportList.Count, totalSavings / 1024.0, ts);
 		}
 
 		private void pnggauntlet_FileCompleted(object sender, FileOptimizedEventArgs e) {
@@ -303,8 +303,7 @@ namespace PngGauntlet {
 		private void RemoveSelectedFiles() {
 			if (locked) return;
 
-			var selected = reportList.SelectedFiles;
-			pnggauntlet.DeleteFiles(selected);
+			pnggauntlet.DeleteFiles(reportList.SelectedFiles);
 		}
 
 		private void PasteFiles() {

@@ -191,8 +191,7 @@ namespace PngGauntlet
                 if (!Directory.Exists(OutputDir))
                 {
                     // The run goes ahead only if this dialog returns true.
-                    var create = Dialogs.ShowMissingOutputDirectoryDialog(OutputDir);
-                    return create;
+                    return Dialogs.ShowMissingOutputDirectoryDialog(OutputDir);
                 }
             }
 
@@ -238,7 +237,7 @@ namespace PngGauntlet
             }
             catch (Exception err)
             {
-                Dialogs.ShowErrorDialog(err, String.Format("Something went wrong while compressing files"), "Error");
+                Dialogs.ShowErrorDialog(err, "Something went wrong while compressing files", "Error");
             }
 
             // Raised after a cancelled or failed run too, so listeners can see OptimizeCanceled
@@ -368,8 +367,8 @@ namespace PngGauntlet
                     // The offset is the compressor's position divided by (count + 1). With three
                     // compressors the offsets are 25, 50 and 75, and a compressor's own 0–100 adds
                     // up to 33 on top. ReportList clamps the shown value to 0–100.
-                    var progressOffset = ((double)numCompressor / (((double)pngStrategy.Count + (double)1)) * (double)100);
-                    ProgressChangedEventHandler PngOutProgressHandler = delegate(object sender, ProgressChangedEventArgs e)
+                    var progressOffset = (double)numCompressor / (pngStrategy.Count + 1) * 100;
+                    ProgressChangedEventHandler progressHandler = delegate(object sender, ProgressChangedEventArgs e)
                                                                             {
                                                                                 if (!cancelToken.IsCancellationRequested)
                                                                                 OnProgressChanged(
@@ -379,7 +378,7 @@ namespace PngGauntlet
                                                                                     compressor.Name);
                                                                             };
 
-                    compressor.ProgressChanged += PngOutProgressHandler;
+                    compressor.ProgressChanged += progressHandler;
                     cancelToken.ThrowIfCancellationRequested();
                     OnProgressChanged((int)progressOffset, inputFilename, compressor.Name);
                     // Optimize raises FileFailed for a false result.

@@ -186,8 +186,7 @@ namespace PngGauntlet
         {
             Process proc = new Process();
 
-            string appPath = Application.StartupPath;
-            string exeLoc = Path.Combine(appPath, PNGOUT_LOCATION);
+            string exeLoc = Path.Combine(Application.StartupPath, PNGOUT_LOCATION);
 
             //check just incase.
             if (!File.Exists(exeLoc))
@@ -227,12 +226,12 @@ namespace PngGauntlet
 
         private void WatchOutput(StreamReader stream)
         {
-            string stdout;
-            while ((stdout = stream.ReadLine()) != null)
+            string line;
+            while ((line = stream.ReadLine()) != null)
             {
                 // Only lines that begin with digits and a percent sign count, e.g. "  42%" raises
                 // 42; every other line of output or error text is read and dropped.
-                var match = Regex.Match(stdout, @"^\s*(?<percent>\d+)%", RegexOptions.ExplicitCapture);
+                var match = Regex.Match(line, @"^\s*(?<percent>\d+)%", RegexOptions.ExplicitCapture);
                 if (match.Success)
                 {
                     var percentString = match.Groups["percent"].Value;

@@ -93,7 +93,7 @@ namespace PngGauntlet
             GLItem item = new GLItem(this);
             item.Text = fileinfo.Name;
             // Shown in KB to two places, for example 1536 bytes becomes "1.5 KB".
-            item.SubItems[1].Text = (Math.Round(fileinfo.Length * 1.0 / 1024, 2)).ToString() + " KB";
+            item.SubItems[(int)ReportListColumns.OriginalSize].Text = (Math.Round(fileinfo.Length * 1.0 / 1024, 2)).ToString() + " KB";
             item.Tag = filename;
             ProgressBar pb = new ProgressBar();
             pb.Minimum = 0;

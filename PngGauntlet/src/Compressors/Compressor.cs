@@ -53,10 +53,9 @@ namespace PngGauntlet.Compressors
 		public virtual bool Run(FileInfo file, CancellationToken cancelToken)
 		{
 			Process p = new Process();
-			string exePath = Application.StartupPath;
 			// The tool must sit in a "support" folder under the application folder. Checking first
 			// turns a missing tool into FileNotFoundException before any process starts.
-			string exeName = Path.Combine(exePath, Path.Combine("support", ExecutableName));
+			string exeName = Path.Combine(Application.StartupPath, Path.Combine("support", ExecutableName));
 			if (!File.Exists(exeName))
 			{
 				throw new FileNotFoundException(string.Format("{0} is not in the support subdirectory of this program. "
@@ -71,8 +70,7 @@ namespace PngGauntlet.Compressors
 			p.StartInfo.RedirectStandardOutput = true;
 			p.StartInfo.UseShellExecute = false;
 			p.StartInfo.CreateNoWindow = true;
-			String args = GenerateCommandLineArgs(file);
-			p.StartInfo.Arguments = args;
+			p.StartInfo.Arguments = GenerateCommandLineArgs(file);
 			p.Start();
 
 			// Priority can only be set once the process exists, so this must follow Start.
